@@ -50,6 +50,7 @@ namespace Evrinex.pDocProServerSDK
         private const string TRANSPUSHPDFFAILED = "PUSHPDFFAIL";
         private const string TRANSPUSHPDFSUCCESS = "PUSHPDFSUCCESS";
         private const string PDFACKFAILED = "PDFACKFAILED";
+        private const string RECEIPTRECEIVEDSUCCESS = "RECEIPTRECEIVEDSUCCESS";
         private const string TRANSSAVESIGNEDDOCFAILED = "SAVESIGNEDDOCFAIL";
         private const string TRANSSAVESIGNEDDOCSUCCESS = "SAVESIGNEDDOCSUCCESS";
         private const string TRANSRESUMESIGNINGSESSIONFAILED = "RESUMESIGNINGSESSIONFAIL";
@@ -2101,7 +2102,71 @@ namespace Evrinex.pDocProServerSDK
         /// <returns></returns>
         public bool SetDocReceiptStatus(string AuthID, DocReceiptStatus ReceiptStatus)
         {
-            return true;
+            try
+            {
+                if (log.IsDebugEnabled)
+                {
+                    log.Debug("SIGNINGCLIENT :: in SetDocReceiptStatus");
+                }
+                string transaction = (ReceiptStatus == DocReceiptStatus.ACCEPT) ? PDFRECEIVED : PDFREJECTED;
+                byte[] messagetodevice = GenerateMessage(Encoding.UTF8.GetBytes(transaction + "~" + AuthID + "~"), Encoding.UTF8.GetBytes("0"));
+                if (messagetodevice == null)
+                {
+                    _errorCode = DATACONSTRUCTERROR;
+                    return false;
+                }
+
+                Connection receiptConnection = new Connection();
+                _retVal = receiptConnection.StartConnection(messagetodevice, _clientIdentifier.Trim(), _portNumber);
+
+                _errorCode = string.Empty;
+                if (!_retVal)
+                {
+                    if (log.IsDebugEnabled)
+                    {
+                        log.Debug("SIGNINGCLIENT :: SetDocReceiptStatus :: Connection with the client is not established");
+                    }
+                    _errorCode = STARTCONNECTIONERROR;
+                    return false;
+                }
+                if (string.IsNullOrEmpty(receiptConnection._messageReceived))
+                {
+                    _errorCode = MESSAGENULLERROR;
+                    return false;
+                }
+
+                switch (receiptConnection._messageReceived)
+                {
+                    case RECEIPTRECEIVEDSUCCESS:
+                        if (log.IsDebugEnabled)
+                        {
+                            log.Debug("SIGNINGCLIENT :: SetDocReceiptStatus :: Receipt received by the Client");
+                        }
+                        return true;
+                    case AUTHENTICATIONFAILED:
+                        _errorCode = AUTHENTICATIONFAILED;
+                        return false;
+                    case CLIENTBUSY:
+                        _errorCode = CLIENTBUSY;
+                        return false;
+                    default:
+                        if (log.IsDebugEnabled)
+                        {
+                            log.Debug("SIGNINGCLIENT :: SetDocReceiptStatus :: Receipt failed, the Client answered " + receiptConnection._messageReceived);
+                        }
+                        _errorCode = PDFACKFAILED;
+                        return false;
+                }
+            }
+            catch (Exception ex)
+            {
+                if (log.IsDebugEnabled)
+                {
+                    log.Debug("SIGNINGCLIENT :: SetDocReceiptStatus :: EXCEPTION = " + ex.Message);
+                }
+                _errorCode = PDFACKFAILED;
+                return false;
+            }
         }
 
         /// <summary>
