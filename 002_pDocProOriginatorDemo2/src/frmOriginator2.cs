@@ -20,6 +20,7 @@ using System.Threading;
 using System.Text;
 using iTextSharp.text.pdf;
 using log4net;
+using pDocProAutomaticOriginator;
 
 namespace pDocProOriginatorDemo2
 {
