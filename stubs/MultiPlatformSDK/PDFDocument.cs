@@ -16,6 +16,7 @@ namespace Evrinex.MultiPlatformSDK.Embed.PDFDocuments
     public class PDFDocument
     {
         private readonly PdfReader _reader;
+        private readonly byte[] _password;
         private MemoryStream _output;
         private PdfStamper _stamper;
 
@@ -25,8 +26,8 @@ namespace Evrinex.MultiPlatformSDK.Embed.PDFDocuments
 
         public PDFDocument(byte[] pdfBytes, string openPassword)
         {
-            _reader = string.IsNullOrEmpty(openPassword) ? new PdfReader(pdfBytes)
-                : new PdfReader(pdfBytes, Encoding.ASCII.GetBytes(openPassword));
+            _password = Encoding.ASCII.GetBytes(openPassword ?? string.Empty);
+            _reader = _password.Length == 0 ? new PdfReader(pdfBytes) : new PdfReader(pdfBytes, _password);
         }
 
         /// <summary>
@@ -71,6 +72,11 @@ namespace Evrinex.MultiPlatformSDK.Embed.PDFDocuments
             {
                 _output = new MemoryStream();
                 _stamper = new PdfStamper(_reader, _output);
+                // a protected document stays protected as it was
+                if (_reader.IsEncrypted())
+                {
+                    _stamper.SetEncryption(_reader.ComputeUserPassword() ?? _password, _password, _reader.Permissions, _reader.GetCryptoMode());
+                }
             }
             return _stamper.AcroFields;
         }
