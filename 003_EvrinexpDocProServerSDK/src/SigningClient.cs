@@ -14,6 +14,7 @@ using System.Net.NetworkInformation;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using System.Configuration;
 
 namespace Evrinex.pDocProServerSDK
 {
@@ -927,7 +928,9 @@ namespace Evrinex.pDocProServerSDK
                 {
                     using (System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(AddressFamily.InterNetwork, SocketType.Dgram, 0))
                     {
-                        socket.Connect("10.0.0.1", 65530);
+                        // The address only picks the local interface; nothing is sent to it. The
+                        // calling program's appSettings may point it elsewhere.
+                        socket.Connect(ConfigurationManager.AppSettings["BroadcastProbeAddress"] ?? "10.0.0.1", 65530);
                         IPEndPoint endPoint = socket.LocalEndPoint as IPEndPoint;
                         string localIpAddress = endPoint.Address.ToString();
                         string subnetmask = ReturnSubnetmask(localIpAddress);

@@ -8,6 +8,7 @@
 //   --delay SECONDS        time between PUSHPDFSUCCESS and the result (default 1)
 //   --result MESSAGE       result sent after the delay (default SIGNSUCCESS)
 //   --signed-status N      signed status sent with the result (default 1)
+//   --home-folder DIR      where the files of a home screen are kept (default: a temp folder)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,9 +37,16 @@ namespace SigningDeviceStandIn
         public string Result = "SIGNSUCCESS";
         public string SignedStatus = "1";
         public Dictionary<string, string> Fields = new Dictionary<string, string>();
+        public string HomeFolder;
 
         private TcpListener _listener;
         private UdpClient _probe;
+        private UdpClient _broadcast;
+
+        /// <summary>
+        /// Whether a home screen is set up.
+        /// </summary>
+        private bool _homeScreen;
         private readonly object _lock = new object();
 
         /// <summary>
@@ -57,6 +65,7 @@ namespace SigningDeviceStandIn
             Port = port;
             FriendlyName = friendlyName;
             AuthID = authID;
+            HomeFolder = Path.Combine(Path.GetTempPath(), "SigningDevice " + address);
         }
 
         public static void Main(string[] args)
@@ -75,6 +84,7 @@ namespace SigningDeviceStandIn
                     case "--delay": device.DelaySeconds = Convert.ToInt32(args[++i]); break;
                     case "--result": device.Result = args[++i]; break;
                     case "--signed-status": device.SignedStatus = args[++i]; break;
+                    case "--home-folder": device.HomeFolder = args[++i]; break;
                     default:
                         int equals = args[i].IndexOf('=');
                         if (equals <= 0)
@@ -97,14 +107,20 @@ namespace SigningDeviceStandIn
             _listener = new TcpListener(address, Port);
             _listener.Start();
             _probe = new UdpClient(new IPEndPoint(address, PROBE_PORT));
+            // Probes broadcast on the loopback network; every stand-in gets its copy.
+            _broadcast = new UdpClient();
+            _broadcast.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            _broadcast.Client.Bind(new IPEndPoint(IPAddress.Parse("127.255.255.255"), PROBE_PORT));
             StartThread(AcceptLoop);
-            StartThread(ProbeLoop);
+            StartThread(() => ProbeLoop(_probe));
+            StartThread(() => ProbeLoop(_broadcast));
         }
 
         public void Stop()
         {
             _listener.Stop();
             _probe.Close();
+            _broadcast.Close();
             lock (_lock)
             {
                 EndSession();
@@ -118,14 +134,17 @@ namespace SigningDeviceStandIn
             thread.Start();
         }
 
-        private void ProbeLoop()
+        /// <summary>
+        /// Answers the probes that come to the receiver, from the device's own address.
+        /// </summary>
+        private void ProbeLoop(UdpClient receiver)
         {
             try
             {
                 while (true)
                 {
                     IPEndPoint sender = new IPEndPoint(IPAddress.Any, 0);
-                    byte[] data = _probe.Receive(ref sender);
+                    byte[] data = receiver.Receive(ref sender);
                     if (Encoding.UTF8.GetString(data) == "PDOC")
                     {
                         byte[] answer = Encoding.UTF8.GetBytes("PDOC:" + Address + ":" + Port + ":" + FriendlyName);
@@ -199,6 +218,23 @@ namespace SigningDeviceStandIn
                         {
                             WriteFrame(stream, "SIGNSESSIONNOTRUNNING");
                         }
+                    }
+                }
+                else if (code == "5")
+                {
+                    SetupHomeScreen(request, index);
+                    lock (_lock)
+                    {
+                        _homeScreen = true;
+                    }
+                    WriteFrame(stream, "SETUPHOMESCREENSUCCESS");
+                }
+                else if (code == "6")
+                {
+                    lock (_lock)
+                    {
+                        WriteFrame(stream, _homeScreen ? "TERMINATEHOMESCREENSUCCESS" : "HOMESCREENNOTRUNNING");
+                        _homeScreen = false;
                     }
                 }
                 else if (code == "7" || code == "8")
@@ -290,6 +326,43 @@ namespace SigningDeviceStandIn
                 }
             });
             return true;
+        }
+
+        /// <summary>
+        /// Reads the home screen's settings and keeps its image or video files in HomeFolder.
+        /// Screen types: 0 information screen, 1 images, 2 video.
+        /// </summary>
+        private void SetupHomeScreen(byte[] request, int index)
+        {
+            string scrollBarType = ReadField(request, ref index);
+            string scrollBarWidth = ReadField(request, ref index);
+            string screenType = ReadField(request, ref index);
+            string imageDuration = ReadField(request, ref index);
+            ReadField(request, ref index); // password
+            int count = Convert.ToInt32(ReadField(request, ref index));
+
+            if (Directory.Exists(HomeFolder))
+            {
+                Directory.Delete(HomeFolder, true);
+            }
+            Directory.CreateDirectory(HomeFolder);
+            string playerBar = string.Empty;
+            if (screenType != "0")
+            {
+                for (int i = 0; i < count; i++)
+                {
+                    byte[] record = ReadBlob(request, ref index);
+                    int recordIndex = 0;
+                    string name = Encoding.UTF8.GetString(ReadBlob(record, ref recordIndex));
+                    File.WriteAllBytes(Path.Combine(HomeFolder, Path.GetFileName(name)), ReadBlob(record, ref recordIndex));
+                }
+                if (screenType == "2")
+                {
+                    playerBar = ", player bar " + (char)request[index];
+                }
+            }
+            Console.WriteLine("Home screen type " + screenType + " with " + count + " file(s), " + imageDuration + " s each, scroll bar "
+                + scrollBarType + " width " + scrollBarWidth + playerBar);
         }
 
         /// <summary>
