@@ -5,11 +5,7 @@ set -e -o pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 if [ -z "$DISPLAY" ]; then
-    export DISPLAY=:99
-    if [ ! -e /tmp/.X11-unix/X99 ]; then
-        Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &
-        for i in $(seq 1 20); do [ -e /tmp/.X11-unix/X99 ] && break; sleep 0.5; done
-    fi
+    exec xvfb-run -a -s "-screen 0 1280x1024x24" bash "$0" "$@"
 fi
 status=0
 dotnet test pDocPro.slnx 2>&1 | tee /tmp/pDocPro-tests.log || status=$?

@@ -3,7 +3,7 @@
 # prints to, and the data the originator reads. Running it again changes nothing.
 set -e
 
-packages="mono-complete xvfb xdotool cups printer-driver-cups-pdf"
+packages="mono-complete xvfb xauth cups printer-driver-cups-pdf"
 if ! dpkg -s $packages >/dev/null 2>&1; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y $packages
