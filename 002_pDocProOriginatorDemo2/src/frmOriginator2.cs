@@ -3296,7 +3296,7 @@ namespace pDocProOriginatorDemo2
                                         }
                                         else
                                         {
-                                            lstClients.Items.Add(_clientInfo[count].ClientIdentifier + ")");
+                                            lstClients.Items.Add(_clientInfo[count].ClientIdentifier);
                                         }
                                     }
                                 }

@@ -375,9 +375,24 @@ namespace pDocPro.Tests
             Assert.Equal("Ward 2 (127.0.0.3) (Busy)", _driver.ClientText(1));
 
             _ward.Busy = false;
+            // a client the administrator added meanwhile, without a friendly name
+            SigningDevice lobby = StartDevice("127.0.0.4", "Lobby");
+            string configPath = Path.Combine(DataFolder, "ConfigurationData.xml");
+            XDocument config = XDocument.Load(configPath);
+            config.Descendants("Clients").Single().Add(new XElement("Client", new XElement("Name", "127.0.0.4"),
+                new XElement("PortNumber", lobby.Port), new XElement("TimeOut", 10), new XElement("CheckForExternalDevice", "False")));
+            config.Save(configPath);
             _driver.Invoke(() => _driver.Get<System.Windows.Forms.Timer>("PingTime").Interval = 500);
 
-            Assert.True(WaitFor(() => _driver.ClientText(1) == "Ward 2 (127.0.0.3) (Available)"));
+            // the tick that adds it also refreshes every status; stop there
+            Assert.True(WaitFor(() => _driver.Invoke(() =>
+            {
+                bool added = _driver.Get<ListView>("lstClients").Items.Count == 3;
+                _driver.Get<System.Windows.Forms.Timer>("PingTime").Enabled = !added;
+                return added;
+            })));
+            Assert.Equal("Ward 2 (127.0.0.3) (Available)", _driver.ClientText(1));
+            Assert.Equal("127.0.0.4 (Available)", _driver.ClientText(2));
         }
 
         private static XElement Employee(string recordID)
