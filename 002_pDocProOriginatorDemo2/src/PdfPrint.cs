@@ -62,11 +62,18 @@ namespace pDocProOriginatorDemo2
             float scale = Math.Min(e.PageBounds.Width / (float)page.Width, e.PageBounds.Height / (float)page.Height);
             foreach (Word word in page.GetWords())
             {
-                float size = Math.Max(1f, (float)word.Letters[0].PointSize * scale * 72f / 100f);
+                Letter first = word.Letters[0];
+                float size = Math.Max(1f, (float)first.PointSize * scale * 72f / 100f);
+                // the printer's font may be wider than the document's: keep each word in its box
                 using (Font font = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
                 {
-                    e.Graphics.DrawString(word.Text, font, Brushes.Black,
-                        (float)word.BoundingBox.Left * scale, (float)(page.Height - word.BoundingBox.Top) * scale);
+                    float width = e.Graphics.MeasureString(word.Text, font).Width;
+                    size *= Math.Min(1f, (float)word.BoundingBox.Width * scale / width);
+                }
+                using (Font font = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
+                {
+                    e.Graphics.DrawString(word.Text, font, Brushes.Black, (float)word.BoundingBox.Left * scale,
+                        (float)(page.Height - first.StartBaseLine.Y) * scale - size * 100f / 72f);
                 }
             }
             _currentPage++;
