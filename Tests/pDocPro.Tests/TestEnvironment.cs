@@ -25,7 +25,8 @@ namespace pDocPro.Tests
         public static readonly string StorageFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "pDoc Pro SDK Server");
         public static readonly string Repository = FindRepository();
 
-        private static int _nextPort = 20000 + (System.Diagnostics.Process.GetCurrentProcess().Id % 500) * 40;
+        // below the ephemeral ports (32768 and up)
+        private static int _nextPort = 20000 + (System.Diagnostics.Process.GetCurrentProcess().Id % 300) * 40;
         private static readonly List<SigningDevice> _devices = new List<SigningDevice>();
 
         /// <summary>
