@@ -10,9 +10,10 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
 fi
 
 # Printing: cupsd with the cups-pdf printer ("PDF", jobs land in ~/PDF) as the default.
-if ! lpstat -r >/dev/null 2>&1; then
+# lpstat -r exits 0 either way: read what it says.
+if ! LC_ALL=C lpstat -r 2>/dev/null | grep -q "is running"; then
     cupsd
-    for i in $(seq 1 20); do lpstat -r >/dev/null 2>&1 && break; sleep 0.5; done
+    for i in $(seq 1 20); do LC_ALL=C lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.5; done
 fi
 if ! lpstat -p PDF >/dev/null 2>&1; then
     lpadmin -p PDF -v cups-pdf:/ -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd -E
