@@ -86,7 +86,7 @@ namespace pDocPro.Tests
         /// </summary>
         public T Get<T>(string name)
         {
-            return (T)typeof(frmOriginator2).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+            return Control<T>(Form, name);
         }
 
         /// <summary>

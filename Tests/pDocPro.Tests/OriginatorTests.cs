@@ -379,8 +379,7 @@ namespace pDocPro.Tests
             SigningDevice lobby = StartDevice("127.0.0.4", "Lobby");
             string configPath = Path.Combine(DataFolder, "ConfigurationData.xml");
             XDocument config = XDocument.Load(configPath);
-            config.Descendants("Clients").Single().Add(new XElement("Client", new XElement("Name", "127.0.0.4"),
-                new XElement("PortNumber", lobby.Port), new XElement("TimeOut", 10), new XElement("CheckForExternalDevice", "False")));
+            config.AddClient("127.0.0.4", null, lobby.Port);
             config.Save(configPath);
             _driver.Invoke(() => _driver.Get<System.Windows.Forms.Timer>("PingTime").Interval = 500);
 

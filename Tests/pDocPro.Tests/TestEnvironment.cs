@@ -77,10 +77,13 @@ namespace pDocPro.Tests
             config.Descendants(element).Single().Value = value;
         }
 
+        /// <summary>
+        /// Adds a client; without a friendly name it has no FriendlyName element.
+        /// </summary>
         public static void AddClient(this XDocument config, string address, string friendlyName, int port)
         {
             config.Descendants("Clients").Single().Add(new XElement("Client",
-                new XElement("Name", address), new XElement("FriendlyName", friendlyName),
+                new XElement("Name", address), friendlyName == null ? null : new XElement("FriendlyName", friendlyName),
                 new XElement("PortNumber", port), new XElement("TimeOut", 10),
                 new XElement("CheckForExternalDevice", "False")));
         }
