@@ -4,8 +4,12 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.Content;
+using AcroFields = iTextSharp.text.pdf.AcroFields;
+using PdfName = iTextSharp.text.pdf.PdfName;
+using PdfReader = iTextSharp.text.pdf.PdfReader;
 
 namespace pDocProOriginatorDemo2
 {
@@ -13,7 +17,8 @@ namespace pDocProOriginatorDemo2
     /// Prints a page range of a PDF document to the default printer through
     /// System.Drawing.Printing. Rendering a PDF page is a renderer's work, which this class does
     /// not do: PdfPig reads each page, and the page's words are drawn at their positions, scaled
-    /// to the printed page.
+    /// to the printed page. The values of the form's fields, which are not part of the page's
+    /// words, are drawn in their fields' boxes; a checked box or chosen radio button as "X".
     /// </summary>
     public class PdfPrint
     {
@@ -24,6 +29,8 @@ namespace pDocProOriginatorDemo2
 
         private PdfDocument _document;
         private int _currentPage;
+        // page, box in PDF units and text of each field value to draw
+        private List<Tuple<int, iTextSharp.text.Rectangle, string>> _fieldValues;
 
         public PdfPrint(string pdfPath, int fromPage, int toPage, string openPwd)
         {
@@ -43,6 +50,7 @@ namespace pDocProOriginatorDemo2
             {
                 options.Password = _openPwd;
             }
+            _fieldValues = ReadFieldValues();
             using (_document = PdfDocument.Open(_pdfPath, options))
             using (PrintDocument printDocument = new PrintDocument())
             {
@@ -52,6 +60,39 @@ namespace pDocProOriginatorDemo2
                 _currentPage = Math.Max(1, _fromPage);
                 printDocument.Print();
             }
+        }
+
+        private List<Tuple<int, iTextSharp.text.Rectangle, string>> ReadFieldValues()
+        {
+            List<Tuple<int, iTextSharp.text.Rectangle, string>> values = new List<Tuple<int, iTextSharp.text.Rectangle, string>>();
+            // the password is encoded as the form encodes it
+            PdfReader reader = new PdfReader(_pdfPath, Encoding.ASCII.GetBytes(_openPwd ?? string.Empty));
+            try
+            {
+                AcroFields fields = reader.AcroFields;
+                foreach (string name in fields.Fields.Keys)
+                {
+                    AcroFields.Item item = fields.GetFieldItem(name);
+                    int type = fields.GetFieldType(name);
+                    for (int i = 0; i < item.Size; i++)
+                    {
+                        PdfName state = item.GetWidget(i).GetAsName(PdfName.As);
+                        string text = type == AcroFields.FIELD_TYPE_CHECKBOX || type == AcroFields.FIELD_TYPE_RADIOBUTTON
+                            ? (state != null && !PdfName.Off.Equals(state) ? "X" : null)
+                            : type == AcroFields.FIELD_TYPE_LIST ? string.Join(", ", fields.GetListSelection(name))
+                            : type == AcroFields.FIELD_TYPE_TEXT || type == AcroFields.FIELD_TYPE_COMBO ? fields.GetField(name) : null;
+                        if (!string.IsNullOrEmpty(text))
+                        {
+                            values.Add(Tuple.Create(item.GetPage(i), PdfReader.GetNormalizedRectangle(item.GetWidget(i).GetAsArray(PdfName.Rect)), text));
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                reader.Close();
+            }
+            return values;
         }
 
         private void PrintPage(object sender, PrintPageEventArgs e)
@@ -64,20 +105,39 @@ namespace pDocProOriginatorDemo2
             {
                 Letter first = word.Letters[0];
                 float size = Math.Max(1f, (float)first.PointSize * scale * 72f / 100f);
-                // the printer's font may be wider than the document's: keep each word in its box
-                using (Font font = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
-                {
-                    float width = e.Graphics.MeasureString(word.Text, font).Width;
-                    size *= Math.Min(1f, (float)word.BoundingBox.Width * scale / width);
-                }
-                using (Font font = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
+                using (Font font = FitFont(e.Graphics, word.Text, size, (float)word.BoundingBox.Width * scale))
                 {
                     e.Graphics.DrawString(word.Text, font, Brushes.Black, (float)word.BoundingBox.Left * scale,
-                        (float)(page.Height - first.StartBaseLine.Y) * scale - size * 100f / 72f);
+                        (float)(page.Height - first.StartBaseLine.Y) * scale - font.Size * 100f / 72f);
+                }
+            }
+            // a field's value in the middle of the first line of its box, at most 16 points high
+            foreach (Tuple<int, iTextSharp.text.Rectangle, string> value in _fieldValues.Where(value => value.Item1 == _currentPage))
+            {
+                iTextSharp.text.Rectangle box = value.Item2;
+                float line = Math.Min(box.Height, 16f);
+                using (Font font = FitFont(e.Graphics, value.Item3, Math.Max(1f, line * 0.7f * scale * 72f / 100f), box.Width * scale))
+                {
+                    // Mono's printer graphics draw nothing for a string given a layout rectangle
+                    e.Graphics.DrawString(value.Item3, font, Brushes.Black, box.Left * scale,
+                        ((float)page.Height - box.Top) * scale + (line * scale - font.Size * 100f / 72f) / 2f);
                 }
             }
             _currentPage++;
             e.HasMorePages = _currentPage <= Math.Min(_toPage, _document.NumberOfPages);
+        }
+
+        /// <summary>
+        /// The printer's font at the given size, made smaller where it is wider than the
+        /// document's: the text keeps to its box.
+        /// </summary>
+        private static Font FitFont(Graphics graphics, string text, float size, float width)
+        {
+            using (Font font = new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point))
+            {
+                size *= Math.Min(1f, width / graphics.MeasureString(text, font).Width);
+            }
+            return new Font(FontFamily.GenericSansSerif, size, GraphicsUnit.Point);
         }
     }
 }

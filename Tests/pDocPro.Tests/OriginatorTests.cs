@@ -285,7 +285,8 @@ namespace pDocPro.Tests
             string printed = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF");
             int before = Directory.Exists(printed) ? Directory.GetFiles(printed).Length : 0;
             bool rangeAsked = false;
-            Start(config => { config.Set("DocumentPrintOption", "2"); config.Set("DisplayPrintDialog", "1"); }, prepare: driver => driver.Dialog = dialog =>
+            Start(config => { config.Set("DocumentPrintOption", "2"); config.Set("DisplayPrintDialog", "1"); },
+                frontDesk: device => device.Fields["Region"] = "South", prepare: driver => driver.Dialog = dialog =>
             {
                 rangeAsked = dialog is PrintForm;
                 FormDriver.Control<Button>(dialog, "btnOK").PerformClick();
@@ -297,6 +298,27 @@ namespace pDocPro.Tests
             Assert.True(_driver.WaitForMessage("Print a copy of the completed document?"));
             Assert.True(WaitFor(() => Directory.Exists(printed) && Directory.GetFiles(printed).Length > before, 60));
             Assert.True(rangeAsked);
+            // the copy carries the completed fields: the employee's name and the device's combo value
+            string text = null;
+            Assert.True(WaitFor(() =>
+            {
+                try
+                {
+                    string file = Directory.GetFiles(printed).OrderBy(File.GetLastWriteTimeUtc).Last();
+                    using (UglyToad.PdfPig.PdfDocument copy = UglyToad.PdfPig.PdfDocument.Open(file))
+                    {
+                        text = string.Join(" ", copy.GetPage(1).GetWords().Select(word => word.Text));
+                    }
+                    return true;
+                }
+                catch (Exception)
+                {
+                    // cups-pdf is still writing it
+                    return false;
+                }
+            }));
+            Assert.Contains("Ann Lee", text);
+            Assert.Contains("South", text);
         }
 
         [Fact]
