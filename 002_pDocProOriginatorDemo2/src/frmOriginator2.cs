@@ -1787,6 +1787,15 @@ namespace pDocProOriginatorDemo2
                             switch (receivedMessage)
                             {
                                 case "SIGNSUCCESS":
+                                    // This is cleared before the rename so that a failed rename
+                                    // leaves it empty. The RECEIPTRECEIVED branch then skips the
+                                    // database update and printing.
+                                    _updatedReceivedFileName = string.Empty;
+
+                                    // update the received pdf for additional text, location information etc.
+                                    _updatedReceivedFileName = UpdateReceivedPDFFile(sentPDFFileName, receivedPDFPath,
+                                        clientIdentifier, item.SubItems[5].Text, friendlyName);
+
                                     // A fresh ClientInfo is built from the event data because the
                                     // reporting client may not be the one currently selected in
                                     // _signingClient.
@@ -1811,16 +1820,6 @@ namespace pDocProOriginatorDemo2
                                             ShowMessage(_signingClient.ErrorCode, true);
                                         }
                                     }
-
-
-                                    // This is cleared before the rename so that a failed rename
-                                    // leaves it empty. The RECEIPTRECEIVED branch then skips the
-                                    // database update and printing.
-                                    _updatedReceivedFileName = string.Empty;
-
-                                    // update the received pdf for additional text, location information etc.
-                                    _updatedReceivedFileName = UpdateReceivedPDFFile(sentPDFFileName, receivedPDFPath,
-                                        clientIdentifier, item.SubItems[5].Text, friendlyName);
                                     if (string.IsNullOrEmpty(_updatedReceivedFileName))
                                     {
                                         item.SubItems[0].Text = item.SubItems[0].Text + " (Error)";

@@ -187,6 +187,7 @@ namespace pDocPro.Tests
 
             _driver.Enroll(0);
             Assert.True(WaitFor(() => _driver.History().Length == 1 && _driver.History()[0][6] == Green && _driver.ClientText(0).Contains("Available")));
+            _frontDesk.Fields["EmployeeID"] = "2002";
             _driver.Enroll(0);
             Assert.True(WaitFor(() => _driver.History().Length == 2 && _driver.History()[0][6] == Green));
 
@@ -195,6 +196,8 @@ namespace pDocPro.Tests
             Assert.True(File.Exists(Path.Combine(StorageFolder, FormName + "-JS.pdf")));
             Assert.True(File.Exists(Path.Combine(StorageFolder, "Ann Lee form.pdf")));
             Assert.True(File.Exists(Path.Combine(DataFolder, "Documents", "Front Desk (127.0.0.2)", "Ann Lee form.xml")));
+            // the receipt is handled once the document has its new name
+            Assert.True(WaitFor(() => Employee("Ann Lee").Element("EmployeeID").Value == "2002~TextBox~True"));
         }
 
         [Fact]
