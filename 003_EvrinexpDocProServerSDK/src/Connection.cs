@@ -211,8 +211,10 @@ namespace Evrinex.pDocProServerSDK
         }
 
         /// <summary>
-        /// Saves the signed PDF under the sent file name in the storage folder, and the PDF and
-        /// the parameter XML in the client's Documents folder.
+        /// Saves the signed PDF in the storage folder, and the PDF and the parameter XML in the
+        /// client's Documents folder, all under the sent file name followed by " received " and
+        /// the time it came: a name of its own, which the originator renames to the document's
+        /// final name.
         /// </summary>
         private void SaveDocument(byte[] pdf, byte[] parameters, out string pdfPath, out string parameterPath)
         {
@@ -232,11 +234,13 @@ namespace Evrinex.pDocProServerSDK
             }
 
             string clientFolder = string.IsNullOrEmpty(_friendlyName) ? _clientIdentifier : _friendlyName + " (" + _clientIdentifier + ")";
-            string outputPath = commonPath + @"\Documents\" + clientFolder + @"\" + Path.GetFileNameWithoutExtension(_SendingFileName);
+            string receivedName = Path.GetFileNameWithoutExtension(_SendingFileName) + " received " +
+                DateTime.Now.ToString("yyyy-MM-dd HH.mm.ss.fff", CultureInfo.InvariantCulture);
+            string outputPath = commonPath + @"\Documents\" + clientFolder + @"\" + receivedName;
             Directory.CreateDirectory(storagePath);
             Directory.CreateDirectory(Path.GetDirectoryName(outputPath));
 
-            pdfPath = storagePath + @"\" + _SendingFileName;
+            pdfPath = storagePath + @"\" + receivedName + ".pdf";
             parameterPath = outputPath + ".xml";
             File.WriteAllBytes(pdfPath, pdf);
             File.WriteAllBytes(outputPath + ".pdf", pdf);

@@ -201,6 +201,25 @@ namespace pDocPro.Tests
         }
 
         [Fact]
+        public void Result_WithTheFormsOwnName_AsksOnlyWhenAnEarlierDocumentHasIt()
+        {
+            Start(config => { config.Set("AppendDateAndTime", "0"); config.Set("AddOperatorNameOption", "0"); });
+
+            _driver.Enroll(0);
+            Assert.True(WaitFor(() => _driver.History().Length == 1 && _driver.History()[0][6] == Green && _driver.ClientText(0).Contains("Available")));
+            Assert.Empty(_driver.Messages);
+            _frontDesk.Fields["EmployeeID"] = "2002";
+            _driver.Enroll(0);
+            Assert.True(WaitFor(() => _driver.History().Length == 2 && _driver.History()[0][6] != White));
+
+            Assert.Equal(new[] { Green, Green }, _driver.History().Select(row => row[6]).ToArray());
+            Assert.Equal(new[] { FormName, FormName }, _driver.History().Select(row => row[0]).ToArray());
+            Assert.Contains("Do you want to overwrite it?", _driver.Messages.Single());
+            Assert.Equal(new[] { FormName + ".pdf" }, Directory.GetFiles(StorageFolder).Select(Path.GetFileName).ToArray());
+            Assert.True(WaitFor(() => Employee("Ann Lee").Element("EmployeeID").Value == "2002~TextBox~True"));
+        }
+
+        [Fact]
         public void Result_Cancelled_TurnsTheRowRedAndFreesTheClient()
         {
             Start(frontDesk: device => device.Result = "SIGNCANCELLED");

@@ -82,8 +82,11 @@ namespace pDocPro.Tests
             Assert.Equal(client.SendingTime, result.sentTime);
             Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d\.\d\d\.\d\d$", result.receivedTime);
             Assert.Equal(device.Port.ToString(), result.portNumber);
-            string output = Path.Combine(DataFolder, "Documents", "Front Desk (127.0.0.2)", FormName);
-            Assert.Equal(Path.GetFullPath(Path.Combine(StorageFolder, FormName + ".pdf")), Path.GetFullPath(result.receivedPDFFilePath));
+            // a name of its own: the sent name and the time it came, the same in both folders
+            string received = Path.GetFileNameWithoutExtension(result.receivedPDFFilePath);
+            Assert.Matches("^" + FormName + @" received \d{4}-\d\d-\d\d \d\d\.\d\d\.\d\d\.\d{3}$", received);
+            string output = Path.Combine(DataFolder, "Documents", "Front Desk (127.0.0.2)", received);
+            Assert.Equal(Path.GetFullPath(Path.Combine(StorageFolder, received + ".pdf")), Path.GetFullPath(result.receivedPDFFilePath));
             Assert.Equal(Path.GetFullPath(output + ".xml"), Path.GetFullPath(result.receivedParameterFilePath));
             Assert.Equal("Zoe Park", new PdfReader(result.receivedPDFFilePath).AcroFields.GetField("SignerName"));
             Assert.Equal(File.ReadAllBytes(result.receivedPDFFilePath), File.ReadAllBytes(output + ".pdf"));
