@@ -2054,6 +2054,9 @@ namespace pDocProOriginatorDemo2
                             }
 
                             chkboxSelectAll.Enabled = true;
+                            // The newest matching row is the push. An older, finished row of the
+                            // same name can match too when its received time equals this sent time.
+                            break;
                         }
                     }
                     if (!itemOccurance)

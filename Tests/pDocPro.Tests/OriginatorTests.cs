@@ -209,8 +209,12 @@ namespace pDocPro.Tests
             Assert.True(WaitFor(() => _driver.History().Length == 1 && _driver.History()[0][6] == Green && _driver.ClientText(0).Contains("Available")));
             Assert.Empty(_driver.Messages);
             _frontDesk.Fields["EmployeeID"] = "2002";
+            _frontDesk.DelaySeconds = 2;
             _driver.Enroll(0);
-            Assert.True(WaitFor(() => _driver.History().Length == 2 && _driver.History()[0][6] != White));
+            Assert.True(WaitFor(() => _driver.History().Length == 2));
+            // the earlier document came back in the second this one was sent: it has the same name and time
+            _driver.Invoke(() => { ListView.ListViewItemCollection rows = _driver.Get<ListView>("lvwDocuments").Items; rows[1].SubItems[2].Text = rows[0].SubItems[2].Text; });
+            Assert.True(WaitFor(() => _driver.History()[0][6] != White));
 
             Assert.Equal(new[] { Green, Green }, _driver.History().Select(row => row[6]).ToArray());
             Assert.Equal(new[] { FormName, FormName }, _driver.History().Select(row => row[0]).ToArray());
