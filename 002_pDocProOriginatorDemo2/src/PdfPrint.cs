@@ -8,6 +8,7 @@ using System.Text;
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.Content;
 using AcroFields = iTextSharp.text.pdf.AcroFields;
+using PdfDictionary = iTextSharp.text.pdf.PdfDictionary;
 using PdfName = iTextSharp.text.pdf.PdfName;
 using PdfReader = iTextSharp.text.pdf.PdfReader;
 
@@ -74,16 +75,18 @@ namespace pDocProOriginatorDemo2
                 {
                     AcroFields.Item item = fields.GetFieldItem(name);
                     int type = fields.GetFieldType(name);
+                    bool button = type == AcroFields.FIELD_TYPE_CHECKBOX || type == AcroFields.FIELD_TYPE_RADIOBUTTON;
+                    string value = type == AcroFields.FIELD_TYPE_LIST ? string.Join(", ", fields.GetListSelection(name))
+                        : type == AcroFields.FIELD_TYPE_TEXT || type == AcroFields.FIELD_TYPE_COMBO ? fields.GetField(name) : null;
                     for (int i = 0; i < item.Size; i++)
                     {
-                        PdfName state = item.GetWidget(i).GetAsName(PdfName.As);
-                        string text = type == AcroFields.FIELD_TYPE_CHECKBOX || type == AcroFields.FIELD_TYPE_RADIOBUTTON
-                            ? (state != null && !PdfName.Off.Equals(state) ? "X" : null)
-                            : type == AcroFields.FIELD_TYPE_LIST ? string.Join(", ", fields.GetListSelection(name))
-                            : type == AcroFields.FIELD_TYPE_TEXT || type == AcroFields.FIELD_TYPE_COMBO ? fields.GetField(name) : null;
+                        // a button's widget shows its own state: on is any state but Off
+                        PdfDictionary widget = item.GetWidget(i);
+                        PdfName state = widget.GetAsName(PdfName.As);
+                        string text = button ? (state != null && !PdfName.Off.Equals(state) ? "X" : null) : value;
                         if (!string.IsNullOrEmpty(text))
                         {
-                            values.Add(Tuple.Create(item.GetPage(i), PdfReader.GetNormalizedRectangle(item.GetWidget(i).GetAsArray(PdfName.Rect)), text));
+                            values.Add(Tuple.Create(item.GetPage(i), PdfReader.GetNormalizedRectangle(widget.GetAsArray(PdfName.Rect)), text));
                         }
                     }
                 }
