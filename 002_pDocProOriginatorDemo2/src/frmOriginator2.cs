@@ -686,7 +686,9 @@ namespace pDocProOriginatorDemo2
 
                     bool updateStatus;
                     // Only an existing employee is merged into the PDF. For "New Employee" the
-                    // blank form is sent, and the record is created from the returned document.
+                    // blank form is sent with no record key, and the record is created from the
+                    // returned document.
+                    _selRow = string.Empty;
                     if (cmbDBRecords.Items.Count > 0 && cmbDBRecords.SelectedItem.ToString() != "New Employee")
                     {
                         //update record info to the selected document
@@ -710,7 +712,8 @@ namespace pDocProOriginatorDemo2
                         {
                             log.Debug("ORIGINATOR2 :: Enroll :: Successfully pushed the PDF to the Client.");
                         }
-                        // _selRow was set by UpdateRecordInfo just above. It is stored in column 4
+                        // _selRow was set by UpdateRecordInfo just above, or left empty for a new
+                        // employee. It is stored in column 4
                         // so the returned document can be matched to the same record later.
                         UpdateSignedDocumentsList(defaultDocPath, strFriendlyName, _signingClient.SendingTime, _selRow,
                             updatedFileName, strUsage);
@@ -2063,7 +2066,7 @@ namespace pDocProOriginatorDemo2
                     {
                         // A result arrived for a document that is no longer listed, for example
                         // after Confirm removed it. The client is still released, or the signed
-                        // copy is rejected and its temporary folders are deleted.
+                        // copy is rejected and the files received with it are deleted.
                         if (receivedMessage == "SIGNCANCELLED")
                         {
                             // reset the selRow variable to blank
@@ -2101,7 +2104,7 @@ namespace pDocProOriginatorDemo2
                                 }
                             }
 
-                            // delete the tmp directory
+                            // delete the received files; their folders hold the documents stored before
                             if (log.IsDebugEnabled)
                             {
                                 log.Debug("ORIGINATOR2 :: UpdateDocSignedList :: storagePath = " + receivedPDFPath);
@@ -2111,11 +2114,9 @@ namespace pDocProOriginatorDemo2
                             {
                                 if (log.IsDebugEnabled)
                                 {
-                                    log.Debug("ORIGINATOR2 :: UpdateDocSignedList :: Before deleting the storage path directory");
+                                    log.Debug("ORIGINATOR2 :: UpdateDocSignedList :: Before deleting the received PDF file");
                                 }
-                                // This deletes the whole folder that holds the received PDF, not
-                                // just the file.
-                                Directory.Delete(System.IO.Path.GetDirectoryName(receivedPDFPath), true);
+                                File.Delete(receivedPDFPath);
                             }
                             else
                             {
@@ -2134,9 +2135,10 @@ namespace pDocProOriginatorDemo2
                             {
                                 if (log.IsDebugEnabled)
                                 {
-                                    log.Debug("ORIGINATOR2 :: UpdateDocSignedList :: Before deleting the temp path directory");
+                                    log.Debug("ORIGINATOR2 :: UpdateDocSignedList :: Before deleting the received output files");
                                 }
-                                Directory.Delete(System.IO.Path.GetDirectoryName(receivedParameterFilePath), true);
+                                File.Delete(receivedParameterFilePath);
+                                File.Delete(Path.ChangeExtension(receivedParameterFilePath, ".pdf"));
                             }
                             else
                             {
@@ -2844,7 +2846,7 @@ namespace pDocProOriginatorDemo2
                     // finished entries are painted yellow, green or red, and none of those has B
                     // == 255.
                     if (item.BackColor.A == 255 && item.BackColor.B == 255 && item.BackColor.G == 255
-                        && item.SubItems[1].Text.ToLower() == GetClientName(lstClients.SelectedItems[0].Text).ToLower())
+                        && GetClientName(item.SubItems[1].Text).ToLower() == GetClientName(lstClients.SelectedItems[0].Text).ToLower())
                     {
                         clientBusy = true;
                         break;
@@ -4348,6 +4350,7 @@ namespace pDocProOriginatorDemo2
                                 {
                                     log.Debug("ORIGINATOR2 :: PrintPDFDocument :: Printing not allowed. ");
                                 }
+                                reader.Close();
                                 return;
                             }
                         }

@@ -254,25 +254,37 @@ namespace pDocPro.Tests
         public void Result_ForARowNoLongerListed_RejectsTheDocument()
         {
             Start(frontDesk: device => device.DelaySeconds = 3);
+            string output = Path.Combine(DataFolder, "Documents", "Front Desk (127.0.0.2)");
+            Directory.CreateDirectory(StorageFolder);
+            Directory.CreateDirectory(output);
+            File.WriteAllText(Path.Combine(StorageFolder, "Stored earlier.pdf"), "stored");
+            File.WriteAllText(Path.Combine(output, "Stored earlier.xml"), "stored");
 
             _driver.Enroll(0);
             Assert.True(WaitFor(() => _driver.History().Length == 1));
             _driver.Invoke(() => _driver.Get<ListView>("lvwDocuments").Items.Clear());
 
             Assert.True(WaitFor(() => _driver.ClientText(0) == "Front Desk (127.0.0.2) (Available)*"));
-            Assert.False(Directory.Exists(StorageFolder));
-            Assert.False(Directory.Exists(Path.Combine(DataFolder, "Documents", "Front Desk (127.0.0.2)")));
+            // only the received files go; the documents stored before stay
+            Assert.Equal(new[] { "Stored earlier.pdf" }, Directory.GetFiles(StorageFolder).Select(Path.GetFileName));
+            Assert.Equal(new[] { "Stored earlier.xml" }, Directory.GetFiles(output).Select(Path.GetFileName));
             Assert.Empty(_driver.Messages);
         }
 
         [Fact]
         public void Receipt_ForANewEmployee_AddsTheEmployeeBySignerName()
         {
-            Start(frontDesk: device => { device.Fields["SignerName"] = "Zoe Park"; device.Fields["EmployeeID"] = "3001"; });
+            Start(frontDesk: device => { device.Fields["SignerName"] = "Zoe Park"; device.Fields["EmployeeID"] = "3001"; },
+                ward: device => device.DelaySeconds = 60);
+            // an existing employee's push still in progress on the other client
+            _driver.Enroll(1, "Raj Patel");
+            Assert.True(WaitFor(() => _driver.History().Length == 1));
 
             _driver.Enroll(0, "New Employee");
 
             Assert.True(WaitFor(() => Employee("Zoe Park") != null));
+            Assert.Equal("", _driver.History()[0][4]);
+            Assert.Equal("Raj Patel~TextBox~True", Employee("Raj Patel").Element("SignerName").Value);
             Assert.Equal("Zoe Park~TextBox~True", Employee("Zoe Park").Element("SignerName").Value);
             Assert.Equal("3001~TextBox~True", Employee("Zoe Park").Element("EmployeeID").Value);
             Assert.True(WaitFor(() => _driver.Invoke(() => _driver.Get<ComboBox>("cmbDBRecords").Items.Contains("Zoe Park"))));
