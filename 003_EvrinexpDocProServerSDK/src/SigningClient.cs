@@ -589,10 +589,12 @@ namespace Evrinex.pDocProServerSDK
                 {
                     messagetodevice = null;
                 }
-                // A successful connection with an empty reply leaves the status at NotAvailable,
-                // because only the two known replies change it.
+                // A successful connection with an empty reply sets the status back to
+                // NotAvailable, whatever the UDP probe found, because only the two known replies
+                // change it.
                 if (retVal)
                 {
+                    clientStatus = ClientStatus.NotAvailable;
                     if (!string.IsNullOrEmpty(connect._messageReceived))
                     {
                         if (connect._messageReceived == CLIENTAVAILABLE)
@@ -1910,8 +1912,8 @@ namespace Evrinex.pDocProServerSDK
 
                 _errorCode = string.Empty;
 
-                // These codes can still be replaced by the switch below, because an empty reply
-                // falls to its default case.
+                // An empty reply falls to the default case of the switch below, which keeps these
+                // codes.
                 if (!_retVal)
                 {
                     if (log.IsDebugEnabled)
@@ -2004,7 +2006,10 @@ namespace Evrinex.pDocProServerSDK
                         {
                             log.Debug("SIGNINGCLIENT :: TeminateSigningSession :: Failed to terminate signing session in the Client");
                         }
-                        _errorCode = TRANSTERMINATESIGNINGSESSIONFAILED;
+                        if (string.IsNullOrEmpty(_errorCode))
+                        {
+                            _errorCode = TRANSTERMINATESIGNINGSESSIONFAILED;
+                        }
                         break;
                 }
 
@@ -2442,7 +2447,10 @@ namespace Evrinex.pDocProServerSDK
                 log.Debug("SIGNINGCLIENT :: Before calling docReceived");
             }
 
-            docReceived(this, args);
+            if (docReceived != null)
+            {
+                docReceived(this, args);
+            }
         }
     }
 }

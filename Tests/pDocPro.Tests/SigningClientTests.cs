@@ -2,6 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Xml.Linq;
 using Evrinex.pDocProServerSDK;
 using iTextSharp.text.pdf;
@@ -63,6 +65,14 @@ namespace pDocPro.Tests
             Assert.Equal(ClientStatus.BUSY, client.GetClientStatus(AuthID));
             client.SelectClient(new ClientInfo { ClientIdentifier = "127.0.0.4", PortNumber = busy.Port + 1000 });
             Assert.Equal(ClientStatus.NOT_AVAILABLE, client.GetClientStatus(AuthID));
+
+            // the address answers the UDP probe, but its port closes without a reply
+            TcpListener silent = new TcpListener(IPAddress.Parse(available.Address), available.Port + 1000);
+            silent.Start();
+            silent.BeginAcceptTcpClient(result => silent.EndAcceptTcpClient(result).Close(), null);
+            client.SelectClient(new ClientInfo { ClientIdentifier = available.Address, PortNumber = available.Port + 1000 });
+            Assert.Equal(ClientStatus.NOT_AVAILABLE, client.GetClientStatus(AuthID));
+            silent.Stop();
         }
 
         [Fact]
