@@ -23,4 +23,4 @@ fi
 # The originator's data, where it reads it: CommonApplicationData is /usr/share under Mono.
 data="/usr/share/pDoc Pro SDK Server"
 mkdir -p "$data"
-cp -rn "$(dirname "$0")/002_pDocProOriginatorDemo2/data/." "$data/"
+cp -rn "$(dirname "$0")/pDocProOriginatorDemo2/data/." "$data/"

@@ -43,8 +43,8 @@ namespace pDocPro.Tests
                     Directory.Delete(folder, true);
                 }
             }
-            CopyFolder(Path.Combine(Repository, "002_pDocProOriginatorDemo2", "data"), DataFolder);
-            XDocument config = XDocument.Load(Path.Combine(Repository, "002_pDocProOriginatorDemo2", "ConfigurationData.example.xml"));
+            CopyFolder(Path.Combine(Repository, "pDocProOriginatorDemo2", "data"), DataFolder);
+            XDocument config = XDocument.Load(Path.Combine(Repository, "pDocProOriginatorDemo2", "ConfigurationData.example.xml"));
             config.Descendants("Clients").Single().RemoveNodes();
             if (configure != null)
             {
