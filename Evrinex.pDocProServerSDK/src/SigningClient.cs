@@ -93,7 +93,7 @@ namespace Evrinex.pDocProServerSDK
         /// <summary>
         /// Result of the async operation.
         /// </summary>
-        private IAsyncResult ar_;
+        private IAsyncResult _asyncResult;
 
         /// <summary>
         /// Filepath of PDF Document
@@ -518,7 +518,7 @@ namespace Evrinex.pDocProServerSDK
             {
                 // Binds locally to the selected client's port. When no client is selected this is
                 // 0, which means an ephemeral port.
-                UdpClient _udpClient = new UdpClient(_portNumber);
+                UdpClient udpClient = new UdpClient(_portNumber);
 
                 try
                 {
@@ -530,12 +530,12 @@ namespace Evrinex.pDocProServerSDK
                     // throws otherwise and the result becomes NotAvailable.
                     IPEndPoint clientAddr = new IPEndPoint(IPAddress.Parse(_clientIdentifier), PORT_NUMBER);
                     Byte[] bytes = Encoding.UTF8.GetBytes("PDOC");
-                    _udpClient.Send(bytes, bytes.Length, (IPEndPoint)clientAddr);
+                    udpClient.Send(bytes, bytes.Length, clientAddr);
                     IPEndPoint remoteIpEndPoint = new IPEndPoint(IPAddress.Any, PORT_NUMBER);
                     // Receive blocks for at most 5000 ms. A timeout throws, and the catch below
                     // reports NotAvailable.
-                    _udpClient.Client.ReceiveTimeout = 5000;
-                    byte[] data = _udpClient.Receive(ref remoteIpEndPoint);
+                    udpClient.Client.ReceiveTimeout = 5000;
+                    byte[] data = udpClient.Receive(ref remoteIpEndPoint);
                     string messageString = Encoding.UTF8.GetString(data);
                     if (messageString.Contains(_clientIdentifier))
                     {
@@ -552,10 +552,10 @@ namespace Evrinex.pDocProServerSDK
                             log.Debug("SIGNINGCLIENT :: GetClientStatus :: Unable to get the client identifier info from the UDP data = " + messageString);
                         }
                         clientStatus = ClientStatus.NotAvailable;
-                        _udpClient.Close();
+                        udpClient.Close();
                         return clientStatus;
                     }
-                    _udpClient.Close();
+                    udpClient.Close();
                 }
                 catch (Exception ex)
                 {
@@ -564,7 +564,7 @@ namespace Evrinex.pDocProServerSDK
                     {
                         log.Debug("SIGNINGCLIENT :: GetClientStatus :: Client with identifier " + _clientIdentifier + " not available using UDP. EXCEPTION = " + ex.Message);
                     }
-                    _udpClient.Close();
+                    udpClient.Close();
                     return clientStatus;
                 }
 
@@ -661,7 +661,7 @@ namespace Evrinex.pDocProServerSDK
             {
                 log.Debug("SIGNINGCLIENT :: In StartListening");
             }
-            ar_ = _udp.BeginReceive(Receive, new object());
+            _asyncResult = _udp.BeginReceive(Receive, new object());
             if (log.IsDebugEnabled)
             {
                 log.Debug("SIGNINGCLIENT :: Out StartListening");
@@ -949,7 +949,7 @@ namespace Evrinex.pDocProServerSDK
 
                         for (int i = 0; i < 4; i++)
                         {
-                            notSubnet[i] = (byte)~subnetMask.GetAddressBytes().ElementAt(i); ;
+                            notSubnet[i] = (byte)~subnetMask.GetAddressBytes().ElementAt(i);
                             broadcastIPBytes[i] = (byte)(ipAdress.GetAddressBytes().ElementAt(i) | notSubnet[i]);
                         }
                         broadcastAddress = new IPAddress(broadcastIPBytes);
@@ -1031,7 +1031,7 @@ namespace Evrinex.pDocProServerSDK
                         {
                             log.Debug("SIGNINGCLIENT :: SendMessageToSpecificIP ::  Before sending  message to specific client");
                         }
-                        _udp.Send(bytes, bytes.Length, (IPEndPoint)clientAddr);
+                        _udp.Send(bytes, bytes.Length, clientAddr);
                     }
                 }
             }
@@ -1253,9 +1253,7 @@ namespace Evrinex.pDocProServerSDK
             {
                 Connection connection = new Connection();
 
-                // Only clientScreen is kept; the new instance is overwritten at once. Scroll-bar
-                // settings are read through this field below.
-                _clientHomeScreen = new ClientHomeScreen();
+                // Scroll-bar settings are read through this field below.
                 _clientHomeScreen = clientScreen;
 
                 if (clientScreen.screenType == HomeScreenType.InformationScreen)
@@ -1332,12 +1330,9 @@ namespace Evrinex.pDocProServerSDK
                     {
                         log.Debug("SIGNINGCLIENT :: SetupHomeScreen :: Images selected.");
                     }
-                    // A null ImageList throws here, and the call then fails with
-                    // SETUPHOMESCREENFAIL.
-                    int totalImageSize = clientScreen.ImageList.Length;
-
                     // The header ends with the image count. The client then expects exactly that
-                    // many image records after it.
+                    // many image records after it. A null ImageList throws here, and the call then
+                    // fails with SETUPHOMESCREENFAIL.
                     byte[] headerMessage = Encoding.UTF8.GetBytes(SETUPHOMESCREEN + "~" + AuthID + "~" + ((Int32)_clientHomeScreen.ScrollBarType).ToString() + "~" + _clientHomeScreen.ScrollBarWidth + "~" + ((int)clientScreen.screenType)
                                            + "~" + clientScreen.ImageDuration + "~" + clientScreen.Password + "~" + clientScreen.ImageList.Length + "~");
 
@@ -1380,16 +1375,16 @@ namespace Evrinex.pDocProServerSDK
                     foreach (string imageName in clientScreen.ImageList)
                     {
                         byte[] fileNameByte = Encoding.UTF8.GetBytes(Path.GetFileName(imageName));
-                        byte[] availLength = BitConverter.GetBytes(fileNameByte.Length);
+                        byte[] fileNameLength = BitConverter.GetBytes(fileNameByte.Length);
 
                         byte[] fileStream = File.ReadAllBytes(imageName);
                         byte[] fileLengthLength = BitConverter.GetBytes(fileStream.Length);
 
                         // Create a new image byte array with length, name and image data
-                        byte[] imageData = new byte[availLength.Length + fileNameByte.Length + fileLengthLength.Length + fileStream.Length];
+                        byte[] imageData = new byte[fileNameLength.Length + fileNameByte.Length + fileLengthLength.Length + fileStream.Length];
                         int index = 0;
-                        System.Buffer.BlockCopy(availLength, 0, imageData, index, availLength.Length);
-                        index += availLength.Length;
+                        System.Buffer.BlockCopy(fileNameLength, 0, imageData, index, fileNameLength.Length);
+                        index += fileNameLength.Length;
                         System.Buffer.BlockCopy(fileNameByte, 0, imageData, index, fileNameByte.Length);
                         index += fileNameByte.Length;
                         System.Buffer.BlockCopy(fileLengthLength, 0, imageData, index, fileLengthLength.Length);
@@ -1489,25 +1484,20 @@ namespace Evrinex.pDocProServerSDK
 
 
                     byte[] videoFilenameByte = Encoding.UTF8.GetBytes(Path.GetFileName(clientScreen.VideoFile));
-                    // This holds the length of the file name, not of the file, despite its name.
-                    byte[] videoFileLength = BitConverter.GetBytes(videoFilenameByte.Length);
+                    byte[] videoFileNameLength = BitConverter.GetBytes(videoFilenameByte.Length);
                     byte[] videoFileStream = File.ReadAllBytes(clientScreen.VideoFile);
                     byte[] videoFileStreamLength = BitConverter.GetBytes(videoFileStream.Length);
 
-                    // The file's length is read a second time here but is not used below.
-                    FileInfo fi = new FileInfo(clientScreen.VideoFile);
-                    long totalLength = fi.Length;
-
 
                     // Create a new video byte array with length, name and video data
-                    byte[] videoData = new byte[videoFileLength.Length + videoFilenameByte.Length + videoFileStreamLength.Length + videoFileStream.Length];
+                    byte[] videoData = new byte[videoFileNameLength.Length + videoFilenameByte.Length + videoFileStreamLength.Length + videoFileStream.Length];
                     if (log.IsDebugEnabled)
                     {
                         log.Debug("SIGNINGCLIENT :: SetupHomeScreen :: Before adding video to the video blob.");
                     }
                     int index = 0;
-                    System.Buffer.BlockCopy(videoFileLength, 0, videoData, index, videoFileLength.Length);
-                    index += videoFileLength.Length;
+                    System.Buffer.BlockCopy(videoFileNameLength, 0, videoData, index, videoFileNameLength.Length);
+                    index += videoFileNameLength.Length;
                     System.Buffer.BlockCopy(videoFilenameByte, 0, videoData, index, videoFilenameByte.Length);
                     index += videoFilenameByte.Length;
                     System.Buffer.BlockCopy(videoFileStreamLength, 0, videoData, index, videoFileStreamLength.Length);
@@ -2189,19 +2179,19 @@ namespace Evrinex.pDocProServerSDK
                 {
                     log.Debug("SIGNINGCLIENT :: in NPipeAsyncSend");
                 }
-                NamedPipeClientStream _pipeClient = (NamedPipeClientStream)iar.AsyncState;
+                NamedPipeClientStream pipeClient = (NamedPipeClientStream)iar.AsyncState;
                 if (log.IsDebugEnabled)
                 {
                     log.Debug("SIGNINGCLIENT :: NPipeAsyncSend :: Before calling EndWrite.");
                 }
-                _pipeClient.EndWrite(iar);
+                pipeClient.EndWrite(iar);
                 if (log.IsDebugEnabled)
                 {
                     log.Debug("SIGNINGCLIENT :: NPipeAsyncSend :: After calling Flush");
                 }
-                _pipeClient.Flush();
-                _pipeClient.Close();
-                _pipeClient.Dispose();
+                pipeClient.Flush();
+                pipeClient.Close();
+                pipeClient.Dispose();
             }
             catch (Exception ex)
             {
