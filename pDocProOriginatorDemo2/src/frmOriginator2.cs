@@ -1204,7 +1204,7 @@ namespace pDocProOriginatorDemo2
 
                     if (cnt > 0)
                     {
-                        DialogResult dlgResult = new DialogResult();
+                        DialogResult dlgResult;
                         //ask confirmation to the user
 
                         dlgResult = MessageBox.Show(MSG_CLOSE_DOCLIST, CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
@@ -1735,9 +1735,9 @@ namespace pDocProOriginatorDemo2
                                 && item.SubItems[1].Text.Trim() == clientIdentifier.Trim()
                                 && item.SubItems[2].Text == sentTime))
                             {
-                                string selSigner = String.Empty;
+                                string openPwd = String.Empty;
                                 // The record store is updated only when the employee list was
-                                // loaded. selSigner comes back filled with any open password the
+                                // loaded. openPwd comes back filled with any open password the
                                 // user typed, and that password is passed to printing.
                                 if (cmbDBRecords.Items.Count > 0)
                                 {
@@ -1748,7 +1748,7 @@ namespace pDocProOriginatorDemo2
 
                                     bool updateStatus = UpdateXML(clientIdentifier, _updatedReceivedFileName,   //updatedFilepath
                                             item.SubItems[4].Text, //selSigner  
-                                            ref selSigner);
+                                            ref openPwd);
                                     if (!updateStatus)
                                     {
                                         ShowMessage(MSG_UPDATEXML_FAILED, true);                                        
@@ -1766,7 +1766,7 @@ namespace pDocProOriginatorDemo2
                                     + Environment.TickCount.ToString() + ".tmp";
                                 File.Copy(@_updatedReceivedFileName, strTempPath, true);
                                 System.Threading.Thread.Sleep(200); 
-                                PrintPDFDocument(strTempPath, selSigner);
+                                PrintPDFDocument(strTempPath, openPwd);
                             }
                         }
                     }
@@ -1950,9 +1950,9 @@ namespace pDocProOriginatorDemo2
                                     Evrinex.pDocProServerSDK.ClientStatus clntStatus = _signingClient.GetClientStatus(_authID);
 
                                     //check status of the client and update lstbox accordingly
-                                    foreach (ListViewItem item1 in lstClients.Items)
+                                    foreach (ListViewItem clientItem in lstClients.Items)
                                     {
-                                        string selClient = GetClientName(item1.Text);
+                                        string selClient = GetClientName(clientItem.Text);
                                         // ToUpper is used so that identifier case differences
                                         // between the event and the list text still match.
                                         if (selClient.ToUpper() == clientIdentifier.ToUpper())
@@ -1964,29 +1964,29 @@ namespace pDocProOriginatorDemo2
                                                     log.Debug("ORIGINATOR2 :: UpdateDocSignedList :: CLIENT AVAILABLE status received for Client "
                                                         + clientIdentifier + " when " + receivedMessage);
                                                 }
-                                                if ((item1.Text).Contains('*'))
+                                                if ((clientItem.Text).Contains('*'))
                                                 {
                                                     if (!string.IsNullOrEmpty(friendlyName))
                                                     {
-                                                        item1.Text = friendlyName + " (" + selClient + ")" + " (Available)" + "*";
+                                                        clientItem.Text = friendlyName + " (" + selClient + ")" + " (Available)" + "*";
                                                     }
                                                     else
                                                     {
-                                                        item1.Text = selClient + CLIENT_AUTO_STATUS_AVAILABLE;
+                                                        clientItem.Text = selClient + CLIENT_AUTO_STATUS_AVAILABLE;
                                                     }
                                                 }
                                                 else
                                                 {
                                                     if (!string.IsNullOrEmpty(friendlyName))
                                                     {
-                                                        item1.Text = friendlyName + " (" + selClient + ")" + " (Available)";
+                                                        clientItem.Text = friendlyName + " (" + selClient + ")" + " (Available)";
                                                     }
                                                     else
                                                     {
-                                                        item1.Text = selClient + CLIENT_STATUS_AVAILABLE;
+                                                        clientItem.Text = selClient + CLIENT_STATUS_AVAILABLE;
                                                     }
                                                 }
-                                                item1.ForeColor = Color.Black;
+                                                clientItem.ForeColor = Color.Black;
                                             }
                                             else if (clntStatus == Evrinex.pDocProServerSDK.ClientStatus.BUSY)
                                             {
@@ -1996,29 +1996,29 @@ namespace pDocProOriginatorDemo2
                                                          + clientIdentifier + " when " + receivedMessage); 
                                                          
                                                 }
-                                                if ((item1.Text).Contains('*'))
+                                                if ((clientItem.Text).Contains('*'))
                                                 {
                                                     if (!string.IsNullOrEmpty(friendlyName))
                                                     {
-                                                        item1.Text = friendlyName + " (" + selClient + ")" + " (Busy)" + "*";
+                                                        clientItem.Text = friendlyName + " (" + selClient + ")" + " (Busy)" + "*";
                                                     }
                                                     else
                                                     {
-                                                        item1.Text = selClient + CLIENT_AUTO_STATUS_BUSY;
+                                                        clientItem.Text = selClient + CLIENT_AUTO_STATUS_BUSY;
                                                     }
                                                 }
                                                 else
                                                 {
                                                     if (!string.IsNullOrEmpty(friendlyName))
                                                     {
-                                                        item1.Text = friendlyName + " (" + selClient + ")" + " (Busy)";
+                                                        clientItem.Text = friendlyName + " (" + selClient + ")" + " (Busy)";
                                                     }
                                                     else
                                                     {
-                                                        item1.Text = selClient + CLIENT_STATUS_BUSY;
+                                                        clientItem.Text = selClient + CLIENT_STATUS_BUSY;
                                                     }
                                                 }
-                                                item1.ForeColor = Color.Gray;
+                                                clientItem.ForeColor = Color.Gray;
                                             }
                                             else
                                             {
@@ -2027,29 +2027,29 @@ namespace pDocProOriginatorDemo2
                                                     log.Debug("ORIGINATOR2 :: UpdateDocSignedList :: CLIENT NOTAVAILABLE status received for Client "
                                                          + clientIdentifier + " when " + receivedMessage );                                                
                                                 }
-                                                if ((item1.Text).Contains('*'))
+                                                if ((clientItem.Text).Contains('*'))
                                                 {
                                                     if (!string.IsNullOrEmpty(friendlyName))
                                                     {
-                                                        item1.Text = friendlyName + " (" + selClient + ")" + " (Not available)" + "*";
+                                                        clientItem.Text = friendlyName + " (" + selClient + ")" + " (Not available)" + "*";
                                                     }
                                                     else
                                                     {
-                                                        item1.Text = selClient + CLIENT_AUTO_STATUS_NOTAVAILABLE;
+                                                        clientItem.Text = selClient + CLIENT_AUTO_STATUS_NOTAVAILABLE;
                                                     }
                                                 }
                                                 else
                                                 {
                                                     if (!string.IsNullOrEmpty(friendlyName))
                                                     {
-                                                        item1.Text = friendlyName + " (" + selClient + ")" + " (Not available)";
+                                                        clientItem.Text = friendlyName + " (" + selClient + ")" + " (Not available)";
                                                     }
                                                     else
                                                     {
-                                                        item1.Text = selClient + CLIENT_STATUS_NOTAVAILABLE;
+                                                        clientItem.Text = selClient + CLIENT_STATUS_NOTAVAILABLE;
                                                     }
                                                 }
-                                                item1.ForeColor = Color.Red;
+                                                clientItem.ForeColor = Color.Red;
                                             }
                                         }
                                     }
@@ -2438,7 +2438,6 @@ namespace pDocProOriginatorDemo2
                                                 openPwd = form.SecurePwd;
                                                 try
                                                 {
-                                                    document = null;
                                                     document = new PDFDocument(pdfBytes, openPwd);
                                                     break;
                                                 }
@@ -2986,7 +2985,6 @@ namespace pDocProOriginatorDemo2
                                             string openPwd = form.SecurePwd;
                                             try
                                             {
-                                                document = null;
                                                 document = new PDFDocument(pdfBytes, openPwd);
                                                 break;
                                             }
@@ -3856,9 +3854,9 @@ namespace pDocProOriginatorDemo2
         {
             try
             {
-                string nodePath = "pDocProInformation/Operator";
-                string nodePath1 = "pDocProInformation/FileNaming/AppendDateAndTime";
-                string nodePath2 = "pDocProInformation/AddFields";
+                string operatorNodePath = "pDocProInformation/Operator";
+                string appendDateTimeNodePath = "pDocProInformation/FileNaming/AppendDateAndTime";
+                string addFieldsNodePath = "pDocProInformation/AddFields";
                 Dictionary<string, object> configKeyPairValues = new Dictionary<string, object>();
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
@@ -3869,7 +3867,7 @@ namespace pDocProOriginatorDemo2
                     log.Debug("ORIGINATOR :: Reading Configuration data from xml file");
                 }
 
-                XmlNode operatorNode = doc.SelectSingleNode(nodePath);
+                XmlNode operatorNode = doc.SelectSingleNode(operatorNodePath);
                 if (operatorNode == null)
                 {
                     // Older files kept the print options under DocumentOptions. They are moved
@@ -3906,7 +3904,7 @@ namespace pDocProOriginatorDemo2
                     doc.Save(_configurationFilePath);
                 }
 
-                XmlNode appendDtTmNode = doc.SelectSingleNode(nodePath1);
+                XmlNode appendDtTmNode = doc.SelectSingleNode(appendDateTimeNodePath);
                 if (appendDtTmNode == null)
                 {
                     XmlNode fileNamingNodes = doc.SelectSingleNode("pDocProInformation/FileNaming");
@@ -3921,8 +3919,8 @@ namespace pDocProOriginatorDemo2
                 }
 
                 // create a new node for adding signature fields to supported PDF documents.
-                XmlNode newNode = doc.SelectSingleNode(nodePath2);
-                if (newNode == null)
+                XmlNode addFieldsNode = doc.SelectSingleNode(addFieldsNodePath);
+                if (addFieldsNode == null)
                 {
                     XmlNode newAddFields = doc.CreateNode(XmlNodeType.Element, "AddFields", null);
                     XmlElement AddSignaturefields = doc.CreateElement("AddSignaturefields");
@@ -4302,11 +4300,9 @@ namespace pDocProOriginatorDemo2
                                     Thread.Sleep(1000);
                                     if (dlgResult == DialogResult.OK)
                                     {
-                                        openPwd = string.Empty;
                                         openPwd = form.SecurePwd;
                                         try
                                         {
-                                            reader = null;
                                             reader = new PdfReader(pdfPath, this._encoding.GetBytes(openPwd));
                                             break;
 
